@@ -12,7 +12,8 @@ var body = BodyCatalog.FindBodyPrefab("RailgunnerBody");
 var model = body.GetComponent<ModelLocator>().modelTransform.gameObject;
 var skins = model.GetComponent<ModelSkinController>().skins;
 Console.WriteLine($"RailgunnerBody skins: {string.Join(", ", skins.Select(skin => skin.name))}");
-Console.WriteLine($"BodyCatalog.skins[{(int)BodyCatalog.FindBodyIndex(body)}]: {string.Join(", ", BodyCatalog.skins[(int)BodyCatalog.FindBodyIndex(body)].Select(skin => skin.name))}");
+var bodyIndex = (int)BodyCatalog.FindBodyIndex(body);
+Console.WriteLine($"BodyCatalog.skins[{bodyIndex}]: {string.Join(", ", BodyCatalog.skins[bodyIndex].Select(skin => skin.name))}");
 
 // 3. The game loads its languages
 foreach (var languageName in new[] { "en", "zh-CN" })

@@ -254,8 +254,7 @@ namespace RuneFoxMods.DynamicSkins
             var model = modelObject.transform;
             return Enumerable.Range(0, model.childCount)
                 .Select(i => model.GetChild(i).gameObject.GetComponent<SkinnedMeshRenderer>())
-                .Where(renderer => renderer != null)
-                .ToList();
+                .Where(renderer => renderer != null);
         }
 
         private static Transform FindBone(GameObject root, string boneName)

@@ -8,14 +8,9 @@ namespace UnityEngine
 {
     public class Object
     {
-        private string objectName;
         internal bool destroyed;
 
-        public virtual string name
-        {
-            get => objectName;
-            set => objectName = value;
-        }
+        public virtual string name { get; set; }
 
         // False for null and for a destroyed object, as in Unity
         public static implicit operator bool(Object obj) => !(obj is null) && !obj.destroyed;
