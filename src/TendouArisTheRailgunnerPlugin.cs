@@ -128,15 +128,15 @@ namespace TendouArisTheRailgunner
             // WaitForCompletion blocks until the Addressables shader is loaded. The same shader
             // instance is shared by every material in the list.
             Shader shader = Addressables.LoadAssetAsync<Shader>(shaderPath).WaitForCompletion();
-            foreach (string material in materialPaths) {
-                Material gunAndBodyMat = assetBundle.LoadAsset<Material>(material);
+            foreach (string materialPath in materialPaths) {
+                Material material = assetBundle.LoadAsset<Material>(materialPath);
                 // Overwriting the shader mutates the bundle's material asset itself. Later
                 // LoadAsset calls for the same path therefore return the material with HGStandard
                 // already applied.
-                gunAndBodyMat.shader = shader;
+                material.shader = shader;
                 // Materials are kept in a static list so the references live for the rest of the
                 // session.
-                materialsWithRoRShader.Add(gunAndBodyMat);
+                materialsWithRoRShader.Add(material);
             }
         }
         
