@@ -236,8 +236,8 @@ namespace TendouArisTheRailgunner
 
                 // If modelTransform is null, this line throws before the check on the next line.
                 // That exception is caught by the general catch below.
-                GameObject obj = modelLocator.modelTransform.gameObject;
-                if (!obj || !obj.TryGetComponent(out ModelSkinController modelSkinController))
+                GameObject modelObject = modelLocator.modelTransform.gameObject;
+                if (!modelObject || !modelObject.TryGetComponent(out ModelSkinController modelSkinController))
                 {
                     InstanceLogger.LogWarning($"Failed to add \"{skinName}\" skin to \"{bodyName}\" because it doesn't have \"ModelSkinController\" component");
                     return;
@@ -247,7 +247,7 @@ namespace TendouArisTheRailgunner
                 // depend on this exact order and count of renderers in the Railgunner model. If
                 // the list has fewer than 22 entries, the index access throws inside TryCatchThrow
                 // and the whole skin is skipped.
-                var renderers = obj.GetComponentsInChildren<Renderer>(true);
+                var renderers = modelObject.GetComponentsInChildren<Renderer>(true);
                 
                 SkinDef skin = ScriptableObject.CreateInstance<SkinDef>();
         
@@ -257,7 +257,7 @@ namespace TendouArisTheRailgunner
                 TryCatchThrow("Icon", () => skin.icon = assetBundle.LoadAsset<Sprite>("Assets\\SkinMods\\TendouArisTheRailgunner\\Icons\\ArisSkinDefIcon.png"));
                 skin.name = skinName;
                 skin.nameToken = "PELTERIX_SKIN_ARISSKINDEF_NAME";
-                skin.rootObject = obj;
+                skin.rootObject = modelObject;
                 TryCatchThrow("Base Skins", () => skin.baseSkins = Array.Empty<SkinDef>());
                 // This resolves to null when no unlockable with cachedName "TendouAris" is
                 // registered. FirstOrDefault does not throw on a miss, so this step cannot fail
